@@ -14,7 +14,7 @@ public class BGInTut : MonoBehaviour
 
 
 
-    void Awake()
+    protected virtual void Awake()
     {
         trans = transform;
     }

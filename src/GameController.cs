@@ -358,6 +358,10 @@ public class GameController : MonoBehaviour {
 		SetActiveGround (false); // dừng các animation lại
 		UpdateSpeedBG (0, 0, 0,true); 
 		SavingPlayerPref();
+		// The endless best time keeps the longest run outside story mode.
+		if (!ObscuredPrefs.GetBool ("StoryMode") && timeRevenge > ObscuredPrefs.GetInt ("BestTimeRevenge")) {
+			ObscuredPrefs.SetInt ("BestTimeRevenge", timeRevenge);
+		}
 
 		SaveDataLastGame();
 		int saveTime = ObscuredPrefs.GetInt ("SaveTime");
@@ -1014,6 +1018,74 @@ public class GameController : MonoBehaviour {
 		danBoss3 = null;
 	}
 	#endregion
+
+    /// <summary>
+    /// Draws a number from 1 to 100 and compares it with cumulative rates. For example, with rates
+    /// 40 and 30, a draw of 1 to 40 gives kind 1 and 41 to 70 gives kind 2. The result is null if
+    /// the rates sum to less than the draw or the chosen pool has no inactive member.
+    /// </summary>
+    public GameObject ChooseEnemyKind()
+    {
+        GameObject enemy = null;
+        int rate = Random.Range(1, 101);
+        if (rate <= enemy1Rate)
+        {
+            for (int i = 0; i < enemy1List.Count; i++)
+            {
+                if (!enemy1List[i].activeSelf)
+                {
+                    enemy = enemy1List[i];
+                    break;
+                }
+            }
+        }
+        else if (rate <= enemy1Rate + enemy2Rate)
+        {
+            for (int i = 0; i < enemy2List.Count; i++)
+            {
+                if (!enemy2List[i].activeSelf)
+                {
+                    enemy = enemy2List[i];
+                    break;
+                }
+            }
+        }
+        else if (rate <= enemy1Rate + enemy2Rate + enemy3Rate)
+        {
+            for (int i = 0; i < enemy3List.Count; i++)
+            {
+                if (!enemy3List[i].activeSelf)
+                {
+                    enemy = enemy3List[i];
+                    break;
+                }
+            }
+        }
+        else if (rate <= enemy1Rate + enemy2Rate + enemy3Rate + enemy4Rate)
+        {
+            for (int i = 0; i < enemy4List.Count; i++)
+            {
+                if (!enemy4List[i].activeSelf)
+                {
+                    enemy = enemy4List[i];
+                    break;
+                }
+            }
+        }
+        else if (rate <= enemy1Rate + enemy2Rate + enemy3Rate + enemy4Rate + enemy5Rate)
+        {
+            for (int i = 0; i < enemy5List.Count; i++)
+            {
+                if (!enemy5List[i].activeSelf)
+                {
+                    enemy = enemy5List[i];
+                    break;
+                }
+            }
+        }
+
+        return enemy;
+    }
 
 	//Random item roi ra
 	public void GenerateSomeBox()

@@ -198,7 +198,7 @@ public class PopUp : MonoBehaviour {
 	/// </summary>
 	private void ToGameover(){
 		content = "Gameover";
-        ObscuredPrefs.SetFloat ("LastHealBoss", 0);
+        ObscuredPrefs.SetFloat ("LastHealthBoss", 0);
         ObscuredPrefs.SetInt ("SaveTime", 0);
 	}
 
@@ -447,8 +447,6 @@ public class PopUp : MonoBehaviour {
             label      // Event label
         );
 		content = "Gameover";
-        // This writes "LastHealthBoss", while ToGameover writes "LastHealBoss"; the two keys are
-        // separate entries.
         ObscuredPrefs.SetFloat ("LastHealthBoss", 0);
 		anim.SetTrigger (closeSaveMe);
 	}

@@ -574,7 +574,7 @@ public class StickHero : MonoBehaviour {
 
   
     /// <summary>
-    /// Every case places its effect at kk1Position.
+    /// Each case places its slash at its own position, kk1Position to kk3Position.
     /// </summary>
     private void ChemGio(int attackCase)
 	{
@@ -586,11 +586,11 @@ public class StickHero : MonoBehaviour {
 				arrayKiemKhi[0].SetActive(true);
 				break;
 			case 2:
-				arrayKiemKhi[1].transform.position = kk1Position.position;
+				arrayKiemKhi[1].transform.position = kk2Position.position;
 				arrayKiemKhi[1].SetActive(true);
 				break;
 			case 3:
-				arrayKiemKhi[2].transform.position = kk1Position.position;
+				arrayKiemKhi[2].transform.position = kk3Position.position;
 				arrayKiemKhi[2].SetActive(true);
 				break;
 		}

@@ -85,14 +85,14 @@ public class UnderGround : MonoBehaviour
                 break;
             case 1:
                 GameObject enemy = null;
-                enemy = ChooseEnemyKind();
+                enemy = gameController.ChooseEnemyKind();
                 PlaceEnemyOnGround(enemy, pos1);
                 break;
             default:
                 GameObject enemy11 = null;
                 GameObject enemy12 = null;
-                enemy11 = ChooseEnemyKind();
-                enemy12 = ChooseEnemyKind();
+                enemy11 = gameController.ChooseEnemyKind();
+                enemy12 = gameController.ChooseEnemyKind();
                 PlaceEnemiesOnGround(enemy11, pos2, enemy12, pos3);
                 break;
         }
@@ -347,74 +347,6 @@ public class UnderGround : MonoBehaviour
     {
         // Offsets are relative to the tile's position, with a fixed z of 2.
         Obj.transform.position = new Vector3(trans.position.x + Random.Range(minX, maxX), trans.position.y + Random.Range(minY, maxY), 2);
-    }
-
-    /// <summary>
-    /// Draws a number from 1 to 100 and compares it with cumulative rates. For example, with rates
-    /// 40 and 30, a draw of 1 to 40 gives kind 1 and 41 to 70 gives kind 2. The result is null if
-    /// the rates sum to less than the draw or the chosen pool has no inactive member.
-    /// </summary>
-    private GameObject ChooseEnemyKind()
-    {
-        enemy = null;
-        int rate = Random.Range(1, 101);
-        if (rate <= gameController.enemy1Rate)
-        {
-            for (int i = 0; i < gameController.enemy1List.Count; i++)
-            {
-                if (!gameController.enemy1List[i].activeSelf)
-                {
-                    enemy = gameController.enemy1List[i];
-                    break;
-                }
-            }
-        }
-        else if (rate <= gameController.enemy1Rate + gameController.enemy2Rate)
-        {
-            for (int i = 0; i < gameController.enemy2List.Count; i++)
-            {
-                if (!gameController.enemy2List[i].activeSelf)
-                {
-                    enemy = gameController.enemy2List[i];
-                    break;
-                }
-            }
-        }
-        else if (rate <= gameController.enemy1Rate + gameController.enemy2Rate + gameController.enemy3Rate)
-        {
-            for (int i = 0; i < gameController.enemy3List.Count; i++)
-            {
-                if (!gameController.enemy3List[i].activeSelf)
-                {
-                    enemy = gameController.enemy3List[i];
-                    break;
-                }
-            }
-        }
-        else if (rate <= gameController.enemy1Rate + gameController.enemy2Rate + gameController.enemy3Rate + gameController.enemy4Rate)
-        {
-            for (int i = 0; i < gameController.enemy4List.Count; i++)
-            {
-                if (!gameController.enemy4List[i].activeSelf)
-                {
-                    enemy = gameController.enemy4List[i];
-                    break;
-                }
-            }
-        }
-        else if (rate <= gameController.enemy1Rate + gameController.enemy2Rate + gameController.enemy3Rate + gameController.enemy4Rate + gameController.enemy5Rate)
-        {
-            for (int i = 0; i < gameController.enemy5List.Count; i++)
-            {
-                if (!gameController.enemy5List[i].activeSelf)
-                {
-                    enemy = gameController.enemy5List[i];
-                    break;
-                }
-            }
-        }
-
-        return enemy;
     }
 
     private void PlaceEnemyOnGround(GameObject enemy, Transform pos)

@@ -1,0 +1,5 @@
+public enum AngelInTutState {
+	APPEAR,
+	IDLE,
+	DISAPPEAR
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The same scrolling piece as Midground under another name.
+/// </summary>
+public class BackGround : Midground
+{
+}
