@@ -15,8 +15,9 @@ static class PopUps
         ("LevelSkillBatTu", new[] { 0, 300, 600, 900, 1200, 1500 }),
     };
 
-    // The shop, power-ups and settings panels; back is the power-ups and shop panels' way out.
-    public static (PopUp, List<GameObject>) Make(Transform parent, bool isMenu, System.Action<string> toggle)
+    // The shop, power-ups and settings panels; back is the power-ups and shop panels' way out. The
+    // toggles sit in the settings panel, or in the game's pause panel.
+    public static (PopUp, List<GameObject>) Make(Transform parent, bool isMenu, System.Action<string> toggle, Transform toggles = null)
     {
         var go = UI("PopUp", parent, false);
         var popUp = Add<PopUp>(go, p => p.isMenu = isMenu);
@@ -49,7 +50,7 @@ static class PopUps
         var settings = UI("SettingsPanel", go.transform, false);
         var knobs = new Dictionary<string, RectTransform>();
         foreach (var name in new[] { "Music", "Sound", "PlayMode" })
-            knobs[name] = (RectTransform)Button(name, settings.transform, () => toggle(name)).transform;
+            knobs[name] = (RectTransform)Button(name, toggles ?? settings.transform, () => toggle(name)).transform;
         foreach (var knob in knobs.Values) knob.anchoredPosition3D = new Vector3(40, 0, 0);
         Label("ModeNotice", settings.transform, "Finish the story first").color = new Color32(0, 0, 0, 0);
         Button("Close", settings.transform, popUp.ClosePanel);

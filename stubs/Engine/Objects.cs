@@ -297,6 +297,7 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = value;
             value?.children.Add(this);
+            if (value != null && value.gameObject.isAsset) PlayerLoop.MakePrefab(gameObject);
         }
     }
 
