@@ -153,6 +153,8 @@ public static class GameScene
             int slash = i + 1;
             clips.On(attacks[i], 0.1f, bladeOn).On(attacks[i], 0.15f, g => g.SendMessage("ChemGio", slash)).On(attacks[i], 0.35f, bladeOff);
         }
+        // The other states' clips leave the blade off, as the engine's default values do.
+        foreach (var state in new[] { hash.heroJump, hash.heroJump2, hash.heroHoaThu, hash.heroHoaNguoi }) clips.On(state, 0, bladeOff);
         clips.On(hash.heroJump, 0, g => hero.InitHieuUngNhay()).On(hash.heroJump2, 0, g => hero.InitHieuUngNhay())
             .On(hash.heroHoaThu, 0, g => g.SendMessage("InitTransformParticle"))
             .On(hash.heroHoaNguoi, 0, g => g.SendMessage("InitTransformParticle"));
@@ -359,7 +361,10 @@ public static class GameScene
             foreach (var attack in attacks) clips.On(attack, 0.2f, g => Child(g, "Boom").SetActive(true));
         }
         foreach (var die in new[] { hash.monsterDie1, hash.monsterDie2, hash.monsterDie3 })
+        {
+            if (monster.weapon) clips.On(die, 0, g => Child(g, "Weapon").SetActive(false));
             clips.On(die, 0.6f, g => g.SendMessage("InsertIntoQueue"));
+        }
         return go;
     }
 
@@ -479,7 +484,7 @@ public static class GameScene
         Clips(go).On(hash.bossAppear, 0.5f, g => g.SendMessage("EnableBox2D"))
             .On(hash.bossATK1, 0.1f, g => g.SendMessage("MakeAttackSound"))
             .On(hash.bossATK2, 0.3f, g => g.SendMessage("BossAttack2")).On(hash.bossATK2, 0.3f, g => g.SendMessage("MakeAttackSound"))
-            .On(hash.bossHit, 0.5f, g => g.SendMessage("BeHitAble"))
+            .On(hash.bossHit, 0.5f, g => g.SendMessage("BeHitAble"), 1)
             .On(hash.bossDie2, 1, g => g.SendMessage("DestroyWhenDie"));
         return go;
     }
@@ -498,7 +503,7 @@ public static class GameScene
             .On(hash.bossATK1, 0.2f, g => g.SendMessage("GenerateBoom")).On(hash.bossATK1, 0.8f, g => g.SendMessage("BossAttack1"))
             .On(hash.bossATK2, 0.1f, g => g.SendMessage("StartShooting")).On(hash.bossATK2, 0.5f, g => g.SendMessage("RaiseEvilHands"))
             .On(hash.bossATK2, 1.5f, g => g.SendMessage("StopShooting"))
-            .On(hash.bossHit, 0.5f, g => g.SendMessage("BeHitAble"))
+            .On(hash.bossHit, 0.5f, g => g.SendMessage("BeHitAble"), 1)
             .On(hash.bossDie2, 1, g => g.SendMessage("DestroyWhenDie"));
         return go;
     }

@@ -46,6 +46,17 @@ public abstract class GameTest : IDisposable
 
     protected static int Pref(string key) => ObscuredPrefs.GetInt(key);
 
+    // A serialized or private field, as the inspector would show it.
+    protected static T Get<T>(object target, string field)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
     // A returning player, as the tutorial leaves one, with the coins and levels given.
     protected static void Returning(int coins = 0, int beast = -1, int slash = -1)
     {

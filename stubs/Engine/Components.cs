@@ -231,25 +231,31 @@ namespace UnityEngine
 
     // A clip table shared by every copy of an animator, as the engine's controller asset is: the
     // host attaches what each trigger's clip (and the clip that plays on activation) would call,
-    // at its time in seconds of scaled time, given the animator's object.
+    // at its time in seconds of scaled time, given the animator's object. A clip ends with its
+    // last event.
     public class RuntimeAnimatorController : Object
     {
-        internal readonly Dictionary<int, List<(float, Action<GameObject>)>> clips = new Dictionary<int, List<(float, Action<GameObject>)>>();
-        internal readonly List<(float, Action<GameObject>)> onActive = new List<(float, Action<GameObject>)>();
+        internal class Clip { public int layer; public float length; public readonly List<(float, Action<GameObject>)> events = new List<(float, Action<GameObject>)>(); }
+        internal readonly Dictionary<int, Clip> clips = new Dictionary<int, Clip>();
+        internal const int ACTIVE = 0;
 
-        public RuntimeAnimatorController On(int trigger, float time, Action<GameObject> action)
+        public RuntimeAnimatorController On(int trigger, float time, Action<GameObject> action, int layer = 0)
         {
-            if (!clips.TryGetValue(trigger, out var list)) clips[trigger] = list = new List<(float, Action<GameObject>)>();
-            list.Add((time, action));
+            if (!clips.TryGetValue(trigger, out var clip)) clips[trigger] = clip = new Clip { layer = layer };
+            clip.events.Add((time, action));
+            clip.length = Math.Max(clip.length, time);
             return this;
         }
-        public RuntimeAnimatorController On(string trigger, float time, Action<GameObject> action) => On(Animator.StringToHash(trigger), time, action);
-        public RuntimeAnimatorController OnActive(float time, Action<GameObject> action) { onActive.Add((time, action)); return this; }
+        public RuntimeAnimatorController On(string trigger, float time, Action<GameObject> action, int layer = 0) => On(Animator.StringToHash(trigger), time, action, layer);
+        public RuntimeAnimatorController OnActive(float time, Action<GameObject> action) => On(ACTIVE, time, action);
     }
 
+    // A trigger whose clip is attached starts it on the clip's layer: another trigger's clip that
+    // is playing there stops, and the same trigger set again waits for its clip to end.
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        readonly Dictionary<int, (int trigger, int token, float end)> playing = new Dictionary<int, (int, int, float)>();
         public RuntimeAnimatorController runtimeAnimatorController;
         internal int generation;
         bool wasActive;
@@ -264,7 +270,7 @@ namespace UnityEngine
         public void SetTrigger(int id)
         {
             parameters[id] = true;
-            if (runtimeAnimatorController != null && runtimeAnimatorController.clips.TryGetValue(id, out var events)) Play(events);
+            Play(id);
         }
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetBool(int id, bool value) => parameters[id] = value;
@@ -273,19 +279,32 @@ namespace UnityEngine
         public float GetFloat(int id) => parameters.TryGetValue(id, out var v) && v is float f ? f : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => default;
 
-        void Play(List<(float, Action<GameObject>)> events)
+        void Play(int trigger)
         {
-            if (!gameObject.activeInHierarchy) return;
-            foreach (var (time, action) in events)
-                PlayerLoop.clipEvents.Add(new PlayerLoop.ClipEvent { animator = this, generation = generation, remaining = time, action = () => action(gameObject) });
+            if (runtimeAnimatorController == null || !runtimeAnimatorController.clips.TryGetValue(trigger, out var clip) || !gameObject.activeInHierarchy) return;
+            float delay = 0;
+            int token = 0;
+            if (playing.TryGetValue(clip.layer, out var current))
+            {
+                token = current.token;
+                float left = current.end - Time.time;
+                if (current.trigger != trigger || left <= 0) token++;
+                else if (left > clip.length + 1e-4f) return;
+                else delay = left;
+            }
+            playing[clip.layer] = (trigger, token, Time.time + delay + clip.length);
+            foreach (var (time, action) in clip.events)
+                PlayerLoop.clipEvents.Add(new PlayerLoop.ClipEvent { animator = this, generation = generation, layer = clip.layer, token = token, remaining = delay + time, action = () => action(gameObject) });
         }
+
+        internal bool Current(PlayerLoop.ClipEvent e) => e.generation == generation && playing.TryGetValue(e.layer, out var p) && p.token == e.token;
 
         internal void SetActive(bool active)
         {
             if (active == wasActive) return;
             wasActive = active;
-            if (!active) generation++;
-            else if (runtimeAnimatorController != null) Play(runtimeAnimatorController.onActive);
+            if (!active) { generation++; playing.Clear(); }
+            else Play(RuntimeAnimatorController.ACTIVE);
         }
     }
 

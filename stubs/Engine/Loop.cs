@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         internal class Invocation { public MonoBehaviour target; public string method; public float remaining; }
-        internal class ClipEvent { public Animator animator; public int generation; public float remaining; public Action action; }
+        internal class ClipEvent { public Animator animator; public int generation, layer, token; public float remaining; public Action action; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -137,7 +137,7 @@ namespace UnityEngine
                 ev.remaining -= Time.deltaTime;
                 if (ev.remaining > 1e-5f) continue;
                 clipEvents.Remove(ev);
-                if (ev.animator && ev.animator.generation == ev.generation && ev.animator.gameObject.activeInHierarchy)
+                if (ev.animator && ev.animator.Current(ev) && ev.animator.gameObject.activeInHierarchy)
                 {
                     try { ev.action(); }
                     catch (Exception e) { Report(e); }
