@@ -13,7 +13,7 @@ public static class GameScene
     public static void Make()
     {
         var camera = MainCamera(3.6f).gameObject;
-        camera.transform.position = new Vector3(4, 0, -10);
+        camera.transform.position = new Vector3(4, 1, -10);
         var moving = Add<MovingCamera>(camera, m => { m.enabled = false; m.offsetX = 4; });
         var cameraBox = Box(camera, 12.8f, 7.2f, true);
         cameraBox.enabled = false;
@@ -110,9 +110,9 @@ public static class GameScene
         hero.groundCheck = Obj("GroundCheck", go.transform).transform;
         hero.runParticlePos = Obj("RunParticlePos", go.transform, -0.5f, 0).transform;
         hero.jumpParticlePos = Obj("JumpParticlePos", go.transform).transform;
-        hero.kk1Position = Obj("KK1", go.transform, 1.5f, 0.5f).transform;
-        hero.kk2Position = Obj("KK2", go.transform, 1.5f, 1.2f).transform;
-        hero.kk3Position = Obj("KK3", go.transform, 1.5f, 1.9f).transform;
+        hero.kk1Position = Obj("KK1", go.transform, 1.5f, 0.8f).transform;
+        hero.kk2Position = Obj("KK2", go.transform, 1.5f, 1.8f).transform;
+        hero.kk3Position = Obj("KK3", go.transform, 1.5f, 2.8f).transform;
         hero.hieuUngBatTu = Obj("Immortal", go.transform, 0, 0, false);
         hero.transformParticle = Obj("TransformParticle", go.transform, 0, 0, false);
         hero.hieuUngAnTien = Effect("CoinEffect", typeof(CoinParticleEffect), false);
@@ -133,8 +133,9 @@ public static class GameScene
         {
             slashes[i] = Attack("WindSlash " + (i + 1), null, hero, 15, 12);
             slashes[i].SetActive(false);
-            Box(slashes[i], 1, 1.2f, true);
-            Sprite(slashes[i], 1, 1.2f);
+            Add<Rigidbody2D>(slashes[i], r => r.isKinematic = true);
+            Box(slashes[i], 1, 2.4f, true);
+            Sprite(slashes[i], 1, 2.4f);
         }
 
         hero.angel = Obj("Angel", null, 0, 0, false);
@@ -225,7 +226,7 @@ public static class GameScene
         gc.canvasPopUp = UI("CanvasPopUp", canvas, false);
         var pausePanel = UI("PausePanel", gc.canvasPopUp.transform, false);
         PopUp popUp = null;
-        var made = PopUps.Make(gc.canvasPopUp.transform, false, name => popUp.SwitchButtonMode(name), pausePanel.transform);
+        var made = PopUps.Make(canvas, false, name => popUp.SwitchButtonMode(name), pausePanel.transform);
         popUp = made.Item1;
         Button("Resume", pausePanel.transform, popUp.ResumeGame);
         Button("Quit", pausePanel.transform, gc.QuitGame);
