@@ -12,13 +12,11 @@ namespace ALF.InApps
     public static class Billing
     {
         static bool payNext;
-        public static int Connections { get; private set; }
 
         internal static void PayNextPurchase() => payNext = true;
 
         public static void Connect()
         {
-            Connections++;
             Debug.Log("Billing: connected");
         }
 

@@ -183,7 +183,6 @@ namespace UnityEngine
         // How far the renderer reaches around its object's position.
         public Vector2 size = Vector2.one;
         public Material material { get => instance ?? (instance = new Material()); set => instance = value; }
-        public bool isVisible => visible;
 
         // An active renderer gets OnBecameVisible once it enters the main camera's view and
         // OnBecameInvisible once it leaves; an inactive one counts again as unseen.

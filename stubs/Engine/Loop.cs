@@ -93,7 +93,6 @@ namespace UnityEngine
         {
             frameCount++;
             float dt = FrameTime;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             if (loading != null)
@@ -183,12 +182,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum KeyCode { None, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None, Escape = 27, Space = 32 }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 

@@ -157,6 +157,5 @@ namespace UnityEngine
         // The max is excluded; min comes back when both are equal.
         public static int Range(int min, int max) => max <= min ? min : min + rng.Next(max - min);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
     }
 }

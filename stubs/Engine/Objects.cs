@@ -275,8 +275,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public Transform Find(string childName) => children.Find(c => c.name == childName);
 
         // Setting the parent keeps the world position, as the engine does.
@@ -314,7 +312,6 @@ namespace UnityEngine
             get => isEnabled;
             set { isEnabled = value; if (this is MonoBehaviour mb) PlayerLoop.Refresh(mb); }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -343,11 +340,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in PlayerLoop.coroutines) if (co.owner == this) co.done = true;
         }
 
         public void Invoke(string methodName, float time) => PlayerLoop.invokes.Add(new PlayerLoop.Invocation { target = this, method = methodName, remaining = time });
