@@ -24,10 +24,12 @@ public abstract class GameTest : IDisposable
         Console.SetOut(output);
     }
 
+    // No script may have thrown while the test ran.
     public void Dispose()
     {
         Console.SetOut(console);
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Assert.Empty(PlayerLoop.Errors);
     }
 
     protected static void Load(int scene, float seconds = 0.5f)

@@ -131,6 +131,19 @@ public class PopUpTests : GameTest
     }
 
     [Fact]
+    public void TheEndlessBestTimeKeepsTheLongestRunOutsideStoryMode()
+    {
+        foreach (var (story, time, best) in new[] { (true, 90, 0), (false, 90, 90), (false, 60, 90) })
+        {
+            Playing();
+            ObscuredPrefs.SetBool("StoryMode", story);
+            gc.TimeRevenge = time;
+            Die(0.1f);
+            Assert.Equal(best, Pref("BestTimeRevenge"));
+        }
+    }
+
+    [Fact]
     public void TheClockShowsMinutesAndSecondsWithLeadingZeros()
     {
         foreach (var (seconds, shown) in new[] { (8, "00:09"), (74, "01:15"), (604, "10:05"), (5999, "100:00") })

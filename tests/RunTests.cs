@@ -40,7 +40,6 @@ public class RunTests : GameTest
         Assert.True(Named("Ground 1").transform.position.x > 25);
         var active = gc.stoneList.Concat(gc.enemy2List).Concat(gc.enemy3List).Concat(gc.enemy5List).Concat(gc.packList).Count(o => o.activeSelf);
         Assert.True(active > 0);
-        Assert.Empty(PlayerLoop.Errors);
     }
 
     [Fact]
@@ -182,11 +181,24 @@ public class RunTests : GameTest
         Assert.Equal(5, hero.speed);
 
         Do("click Skill2");
-        Do("click Attack");
-        Run(0.3f);
-        var slash = Get<GameObject[]>(hero, "arrayKiemKhi").Single(s => s.activeSelf);
-        Assert.True(slash.transform.position.x > hero.transform.position.x + 1.5f);
-        Run(6);
+        var slashes = Get<GameObject[]>(hero, "arrayKiemKhi");
+        var spots = new[] { hero.kk1Position, hero.kk2Position, hero.kk3Position };
+        var seen = new System.Collections.Generic.HashSet<int>();
+        for (int swing = 0; swing < 3; swing++)
+        {
+            Do("click Attack");
+            Run(0.3f);
+            for (int i = 0; i < 3; i++)
+                if (slashes[i].activeSelf)
+                {
+                    seen.Add(i);
+                    Assert.True(slashes[i].transform.position.x > hero.transform.position.x + 1.5f);
+                    Assert.Equal(spots[i].position.y, slashes[i].transform.position.y, 3);
+                }
+            Run(0.6f);
+        }
+        Assert.True(seen.Count >= 2);
+        Run(3.5f);
 
         Do("click Skill3");
         var angel = hero.angel.GetComponent<Angel>();
@@ -241,7 +253,7 @@ public class RunTests : GameTest
         Assert.Null(gc.ChooseEnemyKind());
         var stone = Ahead(gc.stoneList[0], 30, 2);
         stone.GetComponent<FlyingStone>().ActiveEnemiesNew(2);
-        Assert.Empty(PlayerLoop.Errors);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Monster>(), e => e.transform.position.y > 0);
         var freed = new[] { pools[0], pools[5], pools[10] };
         foreach (var e in freed) e.SetActive(false);
         Assert.Contains(gc.ChooseEnemyKind(), freed);
@@ -281,7 +293,6 @@ public class RunTests : GameTest
         Assert.Equal(0, gc.reachValue);
         gc.UpdateEnemyBar();
         Run(6);
-        Assert.Empty(PlayerLoop.Errors);
         Assert.Single(Object.FindObjectsOfType<Boss12>());
         gc.KilledLastGame++;
         Assert.Equal(30, gc.killsLastScene);
