@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 // as the host builds it, and runs time.
 public abstract class GameTest : IDisposable
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "stick-hero-test-" + Guid.NewGuid().ToString("N"));
+    readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     protected readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 

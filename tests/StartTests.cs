@@ -7,7 +7,7 @@ using Xunit;
 // data folder.
 public class StartTests : IDisposable
 {
-    readonly string home = Path.Combine(Path.GetTempPath(), "stick-hero-start-" + Guid.NewGuid().ToString("N"));
+    readonly string home = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
 
     string Start(string commands)
     {

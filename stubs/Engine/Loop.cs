@@ -200,7 +200,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         // Where saved data goes; a test points it at a folder of its own.
         public static string persistentDataPath { get; set; } =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "stick-hero-host");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "game-host");
         public static void Quit() => PlayerLoop.QuitRequested = true;
         public static AsyncOperation LoadLevelAsync(int index) => PlayerLoop.loading = new AsyncOperation { scene = index };
     }
