@@ -56,7 +56,6 @@ public static class GameScene
         for (int i = 0; i < 2; i++) moving.underGround[i] = Ground("Ground " + (i + 1), i * 12.8f, gc);
 
         gc.stickHero = hero;
-        gc.minEnemies = 0;
         gc.maxEnemies = 3;
         gc.redChance = 10;
         gc.healthChance = 10;

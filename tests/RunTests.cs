@@ -204,7 +204,10 @@ public class RunTests : GameTest
         var angel = hero.angel.GetComponent<Angel>();
         Assert.True(hero.angel.activeSelf && hero.skill3InUse);
         Assert.Equal(AngelInTutState.APPEAR, angel.angelState);
-        Run(5.1f);
+        hero.ChangeHealthValue(-50);
+        Run(0.6f);
+        Assert.Equal(0, HealthBar);
+        Run(4.5f);
         Assert.Equal(AngelInTutState.DISAPPEAR, angel.angelState);
         Assert.Equal(Color.gray, hero.btnSkillBatTu.GetComponent<Image>().color);
         Do("click Skill1");
