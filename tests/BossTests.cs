@@ -5,8 +5,6 @@ using Xunit;
 
 public class BossTests : GameTest
 {
-    static GameController gc => Find<GameController>();
-    static StickHero hero => Find<StickHero>();
 
     // A revived run with a full bar in the given scene: the game calls that scene's boss at once.
     static void NearBoss(int scene, float bossHealth, int coins = 0)

@@ -44,6 +44,10 @@ public abstract class GameTest : IDisposable
 
     protected static T Find<T>() where T : Object => Object.FindObjectsOfType<T>()[0];
 
+    protected static GameController gc => Find<GameController>();
+
+    protected static StickHero hero => Find<StickHero>();
+
     protected static GameObject Named(string name) => GameObject.Find(name);
 
     protected static int Pref(string key) => ObscuredPrefs.GetInt(key);

@@ -6,8 +6,6 @@ using Xunit;
 
 public class PopUpTests : GameTest
 {
-    static GameController gc => Find<GameController>();
-    static StickHero hero => Find<StickHero>();
     static PopUp popUp => Find<PopUp>();
     static string Text(string name) => Named(name).GetComponent<Text>().text;
 

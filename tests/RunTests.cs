@@ -6,8 +6,6 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    static GameController gc => Find<GameController>();
-    static StickHero hero => Find<StickHero>();
     static float HealthBar => hero.healthBar.transform.localPosition.x;
     static float ManaBar => hero.manaBar.transform.localPosition.x;
 
