@@ -48,21 +48,17 @@ public static class Scenes
         mainMenu.finger = Img("Finger", canvas, false).gameObject;
         mainMenu.leaderboard = Obj("LeaderBoard");
         Add<LeaderBoard>(mainMenu.leaderboard);
+        var settings = popUp.transform.Find("SettingsPanel");
+        RectTransform Knob(string name) => (RectTransform)settings.Find(name);
         Fields(mainMenu, new
         {
-            rectTranSound = GetField<RectTransform>(popUp, "rectTranSound"),
-            rectTranMusic = GetField<RectTransform>(popUp, "rectTranMusic"),
-            rectTranMode = GetField<RectTransform>(popUp, "rectTranMode"),
-            btnMenu = others,
-            colorTextPlayMode = popUp.transform.Find("SettingsPanel").Find("ModeNotice").GetComponent<Text>(),
+            rectTranSound = Knob("Sound"), rectTranMusic = Knob("Music"), rectTranMode = Knob("PlayMode"), btnMenu = others,
+            colorTextPlayMode = settings.Find("ModeNotice").GetComponent<Text>(),
         });
         loading.loadingPanel = loadingPanel;
         loading.panelStory = story;
         Fields(loading, new { rectTranProgressBar = (RectTransform)bar.transform });
     }
-
-    static T GetField<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 
     static void Tutorial()
     {
