@@ -492,6 +492,9 @@ public static class GameScene
     static GameObject MakeBoss3(GameObject bonusItem, GameObject dieEffect)
     {
         var go = BossBody("Boss3", "Boss3", 3);
+        // Its art reaches 2 units above it, where a bomb sent back flies to.
+        go.GetComponent<BoxCollider2D>().size = new Vector2(2, 3.5f);
+        go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.75f);
         Add<Boss3>(go, b =>
         {
             b.bonusItem = bonusItem; b.dieEffect = dieEffect;

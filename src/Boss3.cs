@@ -182,9 +182,9 @@ public class Boss3 : MonoBehaviour {
 	}
 	
 	void BossAttack1(){
-		// Relies on GenerateBoom having found a free bomb; if the pool had none, bomBoss3Script is
-		// null here.
-		bomBoss3Script.Drop();
+		// GenerateBoom may have found no free bomb; then nothing is dropped.
+		if(bomBoss3Script)
+			bomBoss3Script.Drop();
 		bomBoss3Script = null;
 	}
 	

@@ -16,7 +16,7 @@ public class BossTests : GameTest
         ObscuredPrefs.SetInt("LastTimeRevenge", 300);
         ObscuredPrefs.SetFloat("LastHealthBoss", bossHealth);
         Load(1, 0.1f);
-        gc.maxEnemies = 0;
+        gc.minEnemies = gc.maxEnemies = 0;
         gc.redChance = 0;
         Run(3.5f);
     }
@@ -66,22 +66,31 @@ public class BossTests : GameTest
         Assert.Equal(Color.blue, gc.healthBossBar.color);
     }
 
+    // Story mode, boss 3 at full health, no skills: the hero attacks only when a bomb comes within reach.
     [Fact]
-    public void J15_ABombSentBackByTheBladeHurtsBossThree()
+    public void J15_BombsSentBackByTheBladeBeatBossThree()
     {
-        NearBoss(2, 1);
+        NearBoss(2, 0);
         var boss = Find<Boss3>();
-        GameObject rolling = null;
-        for (int i = 0; i < 600 && rolling == null; i++)
+        Assert.Equal(150, boss.health);
+        for (int i = 0; i < 3000 && boss; i++)
         {
             Run(0.05f);
-            rolling = gc.danBoss3List.FirstOrDefault(b => b.activeSelf && !b.GetComponent<Rigidbody2D>().isKinematic
-                && b.transform.position.x - hero.transform.position.x < 1.8f);
+            if (gc.danBoss3List.Any(b => b.activeSelf && !b.GetComponent<Rigidbody2D>().isKinematic
+                && b.transform.position.x - hero.transform.position.x < 1.8f))
+                Do("click Attack");
         }
-        Assert.NotNull(rolling);
-        Do("click Attack");
-        Run(1.5f);
-        Assert.True(boss.health <= 120);
+        Assert.False(boss);
+        Assert.True(ObscuredPrefs.GetBool("FinishStoryMode"));
+    }
+
+    // With no free bomb in the pool, a drop attack drops nothing (Dispose checks that nothing threw).
+    [Fact]
+    public void BossThreeWithNoFreeBombDropsNothing()
+    {
+        NearBoss(2, 0);
+        gc.danBoss3List.Clear();
+        Run(20);
     }
 
     [Fact]
