@@ -97,6 +97,7 @@ public static class GameScene
         go.tag = "Player";
         Add<Rigidbody2D>(go);
         Box(go, 0.8f, 1.6f, false, 0, 0.8f);
+        Sprite(go, 0.8f, 1.6f);
         Add<AudioSource>(go);
         var hero = go.AddComponent<StickHero>();
         hero.speed = 5;
@@ -139,6 +140,7 @@ public static class GameScene
 
         hero.angel = Obj("Angel", null, 0, 0, false);
         Add<Animator>(hero.angel);
+        Sprite(hero.angel, 1, 1.5f);
         Add<Angel>(hero.angel, a =>
         {
             a.hash = hash; a.heroTrans = go.transform; a.cameraTrans = camera;
@@ -157,7 +159,8 @@ public static class GameScene
         foreach (var state in new[] { hash.heroJump, hash.heroJump2, hash.heroHoaThu, hash.heroHoaNguoi }) clips.On(state, 0, bladeOff);
         clips.On(hash.heroJump, 0, g => hero.InitHieuUngNhay()).On(hash.heroJump2, 0, g => hero.InitHieuUngNhay())
             .On(hash.heroHoaThu, 0, g => g.SendMessage("InitTransformParticle"))
-            .On(hash.heroHoaNguoi, 0, g => g.SendMessage("InitTransformParticle"));
+            .On(hash.heroHoaNguoi, 0, g => g.SendMessage("InitTransformParticle"))
+            .While(hash.heroRun, 0.3f, g => hero.InitRunParticle());
         Fields(hero, new { hieuUngHeroDie = Obj("HeroDie", go.transform, 0, 0, false), arrayKiemKhi = slashes });
         return hero;
     }
@@ -213,8 +216,11 @@ public static class GameScene
         Add<BloodPanel>(Img("BloodPanel", canvas).gameObject);
 
         var bossBar = UI("BossBar", canvas);
-        gc.bossBar = Add<Animator>(bossBar);
         gc.healthBossBar = Img("BossHealth", bossBar.transform);
+        // The bar's clips show it and hide it.
+        Clips(bossBar).On(hash.enemyBarAppear, 0, g => gc.healthBossBar.enabled = true)
+            .On(hash.enemyBarDisappear, 0.5f, g => gc.healthBossBar.enabled = false);
+        gc.bossBar = bossBar.GetComponent<Animator>();
         gc.healthBossBar.fillAmount = 0;
         var switchScene = UI("SwitchScene", canvas);
         Clips(switchScene);
@@ -373,6 +379,7 @@ public static class GameScene
         var go = Prefab("Arrow");
         Add<Rigidbody2D>(go, r => r.gravityScale = 0);
         Box(go, 0.8f, 0.2f, true);
+        Sprite(go, 0.8f, 0.2f);
         Add<Arrow>(go, a => a.speed = 8);
         Add<EnemySkills>(go, e => e.damage = -10);
         return go;
@@ -427,6 +434,7 @@ public static class GameScene
             var coin = pack.coinInPack[i] = Obj("Coin", go.transform, i * 0.6f, number == 2 ? (float)Math.Sin(i) : 0);
             coin.tag = "Coin";
             Box(coin, 0.5f, 0.5f, true);
+            Sprite(coin, 0.5f, 0.5f);
         }
         return go;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Object = UnityEngine.Object;
 using System.Globalization;
 using UnityEngine;
@@ -81,6 +82,40 @@ public static class Program
         var names = new List<string>();
         foreach (var b in Active<Button>()) names.Add(b.name);
         lines.Add("  buttons: " + string.Join(", ", names));
+        string view = InView();
+        if (view.Length > 0) lines.Add("  in view: " + view);
+        foreach (var hero in Object.FindObjectsOfType<StickHero>())
+            lines.Add("  health " + Shown(hero.healthBar, 325) + "%, mana " + Shown(hero.manaBar, 300) + "%");
+        foreach (var gc in Object.FindObjectsOfType<GameController>())
+            if (gc.healthBossBar.enabled)
+                lines.Add("  " + (gc.healthBossBar.color == Color.red ? "boss health " : "to the boss ") + Math.Round(gc.healthBossBar.fillAmount * 100) + "%");
         return string.Join("\n", lines);
+    }
+
+    // The part of a bar still shown, in percent: the hero's script slides it left by its width
+    // as the value falls to 0.
+    static double Shown(GameObject bar, float width) => Math.Round(100 + ((RectTransform)bar.transform).anchoredPosition3D.x * 100 / width);
+
+    // What the main camera sees, scenery that spans the view aside: by name from left to right,
+    // with the distance ahead of the hero, repeated names grouped at the nearest.
+    static string InView()
+    {
+        var cam = Camera.main;
+        var hero = GameObject.Find("Stick Hero");
+        if (cam == null || hero == null) return "";
+        Vector3 c = cam.transform.position;
+        float hh = cam.orthographicSize, hw = hh * cam.aspect, heroX = hero.transform.position.x;
+        var seen = new List<(float x, string name)>();
+        foreach (var r in Active<Renderer>())
+        {
+            Vector3 p = r.transform.position;
+            if (r.size.x < 2 * hw && Math.Abs(p.x - c.x) < hw + r.size.x / 2 && Math.Abs(p.y - c.y) < hh + r.size.y / 2)
+                seen.Add((p.x, r.name.Replace("(Clone)", "")));
+        }
+        seen.Sort((a, b) => a.x.CompareTo(b.x));
+        var groups = new List<string>();
+        foreach (var g in seen.GroupBy(s => s.name))
+            groups.Add(g.Key + (g.Count() > 1 ? " x" + g.Count() : "") + " " + (g.First().x - heroX).ToString("+0.0;-0.0", CultureInfo.InvariantCulture));
+        return string.Join(", ", groups);
     }
 }

@@ -72,8 +72,10 @@ public static class Scenes
         }
         var hero = Obj("Stick Hero", null, -2, -2);
         Add<Animator>(hero);
+        Sprite(hero, 0.8f, 1.6f);
         var angelObject = Obj("Angel", null, 0, 0, false);
         Add<Animator>(angelObject);
+        Sprite(angelObject, 1, 1.5f);
         var angel = Add<AngelInTut>(angelObject, a =>
         {
             a.hash = hashes; a.heroTrans = hero.transform; a.cameraTrans = camera.transform;

@@ -228,11 +228,14 @@ public class RunTests : GameTest
     {
         Returning();
         Load(1, 0.5f);
+        var dust = gc.runParticleList.Single(p => p.activeSelf);
+        Assert.True(dust.transform.position.x < hero.transform.position.x);
         Do("click Jump");
         Run(0.1f);
         var jump = Object.FindObjectsOfType<ParticleLayerSetter>().Single();
         Run(1.5f);
         Assert.False(jump.gameObject.activeSelf);
+        Assert.False(dust.activeSelf);
 
         var effect = (GameObject)Object.Instantiate(gc.boss1.GetComponent<Boss12>().dieEffect, hero.transform.position, Quaternion.identity);
         var trail = effect.transform.Find("Trail").gameObject;

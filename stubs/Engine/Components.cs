@@ -236,6 +236,7 @@ namespace UnityEngine
     {
         internal class Clip { public int layer; public float length; public readonly List<(float, Action<GameObject>)> events = new List<(float, Action<GameObject>)>(); }
         internal readonly Dictionary<int, Clip> clips = new Dictionary<int, Clip>();
+        internal readonly Dictionary<int, (float every, Action<GameObject> action)> repeats = new Dictionary<int, (float, Action<GameObject>)>();
         internal const int ACTIVE = 0;
 
         public RuntimeAnimatorController On(int trigger, float time, Action<GameObject> action, int layer = 0)
@@ -247,6 +248,12 @@ namespace UnityEngine
         }
         public RuntimeAnimatorController On(string trigger, float time, Action<GameObject> action, int layer = 0) => On(Animator.StringToHash(trigger), time, action, layer);
         public RuntimeAnimatorController OnActive(float time, Action<GameObject> action) => On(ACTIVE, time, action);
+        // A looping clip that plays while a bool parameter is true, calling the action at each step.
+        public RuntimeAnimatorController While(int boolParameter, float every, Action<GameObject> action)
+        {
+            repeats[boolParameter] = (every, action);
+            return this;
+        }
     }
 
     // A trigger whose clip is attached starts it on the clip's layer: another trigger's clip that
@@ -272,7 +279,11 @@ namespace UnityEngine
             Play(id);
         }
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetBool(int id, bool value) => parameters[id] = value;
+        public void SetBool(int id, bool value)
+        {
+            parameters[id] = value;
+            if (value) Repeat(id);
+        }
         public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
         public void SetFloat(int id, float value) => parameters[id] = value;
         public float GetFloat(int id) => parameters.TryGetValue(id, out var v) && v is float f ? f : 0;
@@ -294,6 +305,19 @@ namespace UnityEngine
             playing[clip.layer] = (trigger, token, Time.time + delay + clip.length);
             foreach (var (time, action) in clip.events)
                 PlayerLoop.clipEvents.Add(new PlayerLoop.ClipEvent { animator = this, generation = generation, layer = clip.layer, token = token, remaining = delay + time, action = () => action(gameObject) });
+        }
+
+        // A bool's looping clip runs on a layer keyed by the bool, until the bool is false at a step.
+        void Repeat(int id)
+        {
+            if (runtimeAnimatorController == null || !runtimeAnimatorController.repeats.TryGetValue(id, out var loop) || playing.ContainsKey(id) || !gameObject.activeInHierarchy) return;
+            playing[id] = (id, 0, float.MaxValue);
+            void Next() => PlayerLoop.clipEvents.Add(new PlayerLoop.ClipEvent
+            {
+                animator = this, generation = generation, layer = id, remaining = loop.every,
+                action = () => { if (!GetBool(id)) { playing.Remove(id); return; } loop.action(gameObject); Next(); },
+            });
+            Next();
         }
 
         internal bool Current(PlayerLoop.ClipEvent e) => e.generation == generation && playing.TryGetValue(e.layer, out var p) && p.token == e.token;
