@@ -30,7 +30,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
+        float fill = 1;
+        // As in the engine, the fill stays between 0 and 1.
+        public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0, 1); }
         public void SetNativeSize() { }
     }
 
