@@ -467,11 +467,11 @@ public static class GameScene
         return go;
     }
 
-    static GameObject BossBody(string name, string tag, int bossNumber)
+    static GameObject BossBody(string name, string tag, int bossNumber, float height = 2, float offsetY = 0)
     {
         var go = Prefab(name, true);
         go.tag = tag;
-        Box(go, 2, 2, true).enabled = false;
+        Box(go, 2, height, true, 0, offsetY).enabled = false;
         Sprite(go, 2, 2);
         var body = Obj("Body", go.transform);
         Box(body, 1.6f, 1.6f, true);
@@ -499,10 +499,8 @@ public static class GameScene
 
     static GameObject MakeBoss3(GameObject bonusItem, GameObject dieEffect)
     {
-        var go = BossBody("Boss3", "Boss3", 3);
         // Its art reaches 2 units above it, where a bomb sent back flies to.
-        go.GetComponent<BoxCollider2D>().size = new Vector2(2, 3.5f);
-        go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.75f);
+        var go = BossBody("Boss3", "Boss3", 3, 3.5f, 0.75f);
         Add<Boss3>(go, b =>
         {
             b.bonusItem = bonusItem; b.dieEffect = dieEffect;

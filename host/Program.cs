@@ -103,15 +103,10 @@ public static class Program
         var cam = Camera.main;
         var hero = GameObject.Find("Stick Hero");
         if (cam == null || hero == null) return "";
-        Vector3 c = cam.transform.position;
-        float hh = cam.orthographicSize, hw = hh * cam.aspect, heroX = hero.transform.position.x;
+        float width = 2 * cam.orthographicSize * cam.aspect, heroX = hero.transform.position.x;
         var seen = new List<(float x, string name)>();
         foreach (var r in Active<Renderer>())
-        {
-            Vector3 p = r.transform.position;
-            if (r.size.x < 2 * hw && Math.Abs(p.x - c.x) < hw + r.size.x / 2 && Math.Abs(p.y - c.y) < hh + r.size.y / 2)
-                seen.Add((p.x, r.name.Replace("(Clone)", "")));
-        }
+            if (r.isVisible && r.size.x < width) seen.Add((r.transform.position.x, r.name.Replace("(Clone)", "")));
         seen.Sort((a, b) => a.x.CompareTo(b.x));
         var groups = new List<string>();
         foreach (var g in seen.GroupBy(s => s.name))

@@ -179,6 +179,7 @@ namespace UnityEngine
     {
         Material instance;
         internal bool visible;
+        public bool isVisible => visible;
         public string sortingLayerName = "Default";
         // How far the renderer reaches around its object's position.
         public Vector2 size = Vector2.one;
