@@ -57,9 +57,9 @@ public class BomBoss3 : MonoBehaviour
         batLai = false;
         hit = false;
         rigid2D.gravityScale = 5;
-        if (boomEffect)
+        if (initedEffect)
         {
-            boomEffect.SetActive(false);
+            initedEffect.SetActive(false);
         }
     }
 

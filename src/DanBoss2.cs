@@ -45,8 +45,8 @@ public class DanBoss2 : MonoBehaviour {
 		heroPos += new Vector3(heroPos.x - trans.position.x, heroPos.y - trans.position.y, 2)*2;
 		LookDest(heroPos);
 		
-		if(boomEffect){
-			boomEffect.SetActive(false);
+		if(initedEffect){
+			initedEffect.SetActive(false);
 		}
 	}
 	

@@ -539,7 +539,7 @@ public class GameController : MonoBehaviour {
 		while (!async.isDone) 
 		{
 			loadProgress = (int)(async.progress * 100);
-			rectTranProgressBar.anchoredPosition3D = new Vector3 (rectTranProgressBar.anchoredPosition3D.x + 5.2f * loadProgress, 0, 0);
+			rectTranProgressBar.anchoredPosition3D = new Vector3 (-520 + 5.2f * loadProgress, 0, 0);
 			if (rectTranProgressBar.anchoredPosition3D.x > 0) {
 				rectTranProgressBar.anchoredPosition3D = new Vector3 (0, 0, 0);
 			}
@@ -675,8 +675,11 @@ public class GameController : MonoBehaviour {
 
 		}
 
-		totalCoin = ObscuredPrefs.GetInt ("TotalCoin");
-		coinText.text = totalCoin.ToString ();
+		// A revived start's restored coins and kills are already in the saved totals, so they are
+		// left out of the starting totals that SavingPlayerPref adds them to.
+		totalCoin = ObscuredPrefs.GetInt ("TotalCoin") - coinLastGame;
+		totalKilled = ObscuredPrefs.GetInt ("TotalKilled") - killedLastGame;
+		coinText.text = (coinLastGame + totalCoin).ToString ();
 		HienThiTheoClock ();
 	}
 
@@ -684,12 +687,11 @@ public class GameController : MonoBehaviour {
 	// Luu du lieu choi game truoc
 	public void SavingPlayerPref()
 	{
-		// Adds this run's coins to the starting total. The persisted total is replaced, not
-		// incremented, so calling this twice in one run does not double-count.
+		// Adds this run's coins and kills to the starting totals. The persisted totals are replaced,
+		// not incremented, so calling this twice in one run does not double-count.
 		ObscuredPrefs.SetInt ("TotalCoin", totalCoin + coinLastGame);
 
-		ObscuredPrefs.SetInt ("TotalKilled", ObscuredPrefs.GetInt("TotalKilled") + killedLastGame);
-		totalKilled = ObscuredPrefs.GetInt ("TotalKilled");
+		ObscuredPrefs.SetInt ("TotalKilled", totalKilled + killedLastGame);
 	}
 
 	// Luu du lieu choi game truoc

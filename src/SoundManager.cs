@@ -13,6 +13,7 @@ public class SoundManager : MonoBehaviour
     public bool soundON;
 
     AudioSource audioSource;
+    Coroutine musicCoroutine;
 
     public AudioClip heroJump, heroHurt;
     public AudioClip heroTransform, heroTakeEnergyBox;
@@ -148,7 +149,7 @@ public class SoundManager : MonoBehaviour
 
     public void MakeEnemyShootSound()
     {
-        MakeSound(enemyHit);
+        MakeSound(enemyShoot);
     }
 
     public void MakeClickButtonSound()
@@ -163,8 +164,10 @@ public class SoundManager : MonoBehaviour
 
     public void MakeGameplayMusic(bool musicOn)
     {
-        // Each call starts a separate coroutine; one already running is not stopped.
-        StartCoroutine(MakeGamePlayMusic(musicOn));
+        // A playlist already running is stopped, so only one swaps the tracks.
+        if (musicCoroutine != null)
+            StopCoroutine(musicCoroutine);
+        musicCoroutine = StartCoroutine(MakeGamePlayMusic(musicOn));
     }
 
     public void MakeUpgradeSucceed()
@@ -222,8 +225,8 @@ public class SoundManager : MonoBehaviour
 
         yield return new WaitForSeconds(gamePlayMusic[firstSong].length);
 
-        // The preference is re-read after each track, so turning music off ends the cycle only
-        // after the current wait.
+        // The preference is re-read after each track; MakeGameplayMusic stops the cycle at once
+        // when music is turned off.
         while (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("MusicOn"))
         {
             firstSong++;

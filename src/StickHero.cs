@@ -774,6 +774,7 @@ public class StickHero : MonoBehaviour {
         if (skill1InUse)
         {
             StopCoroutine(corountineCooldown);
+            pressSkillAble = true;
             skill1InUse = false;
             anim.SetTrigger(hash.heroHoaNguoi);
             speed -= 2.5f;
@@ -783,6 +784,7 @@ public class StickHero : MonoBehaviour {
         if (skill3InUse)
         {
             StopCoroutine(corountineCooldown);
+            pressSkillAble = true;
             speed -= 1;
             hieuUngBatTu.SetActive(false);
             angel.GetComponent<Angel>().Disappear();

@@ -92,6 +92,9 @@ public class UnderGround : MonoBehaviour
                 GameObject enemy11 = null;
                 GameObject enemy12 = null;
                 enemy11 = gameController.ChooseEnemyKind();
+                // Activated at once, as the stones are, so the second draw skips it.
+                if (enemy11 != null)
+                    enemy11.SetActive(true);
                 enemy12 = gameController.ChooseEnemyKind();
                 PlaceEnemiesOnGround(enemy11, pos2, enemy12, pos3);
                 break;
@@ -107,6 +110,8 @@ public class UnderGround : MonoBehaviour
         gameController.downCountToCoin--;
         // Max is made inclusive by the +1. For example, min 1 and max 4 gives 1 to 4.
         totalEnemies = Random.Range(gameController.minEnemies, gameController.maxEnemies + 1);
+        // A tile with no enemies must not reuse the previous tile's counts.
+        enemiesOnGround = enemiesOnStone1 = enemiesOnStone2 = enemiesOnStone3 = 0;
 
         switch (stoneNumer)
         {
@@ -290,27 +295,40 @@ public class UnderGround : MonoBehaviour
 
     private void GenerateEnemies(GameObject stone, int enemiesCount)
     {
-        // The enemy count is handed to the stone before the stone is activated.
+        // The enemy count is handed to the stone before the stone is activated. A stone is null when
+        // the pool had none free, and is skipped like a used-up enemy pool.
+        if (stone == null)
+            return;
         stone.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount);
         stone.SetActive(true);
     }
 
     private void GenerateEnemies(GameObject stone1, int enemiesCount1, GameObject stone2, int enemiesCount2)
     {
-        stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
-        stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
-        stone1.SetActive(true);
-        stone2.SetActive(true);
+        if (stone1 != null)
+            stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
+        if (stone2 != null)
+            stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
+        if (stone1 != null)
+            stone1.SetActive(true);
+        if (stone2 != null)
+            stone2.SetActive(true);
     }
 
     private void GenerateEnemies(GameObject stone1, int enemiesCount1, GameObject stone2, int enemiesCount2, GameObject stone3, int enemiesCount3)
     {
-        stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
-        stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
-        stone3.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount3);
-        stone1.SetActive(true);
-        stone2.SetActive(true);
-        stone3.SetActive(true);
+        if (stone1 != null)
+            stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
+        if (stone2 != null)
+            stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
+        if (stone3 != null)
+            stone3.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount3);
+        if (stone1 != null)
+            stone1.SetActive(true);
+        if (stone2 != null)
+            stone2.SetActive(true);
+        if (stone3 != null)
+            stone3.SetActive(true);
     }
 
     /// <summary>

@@ -76,8 +76,13 @@ public class PopUpTests : GameTest
         Assert.Equal(40, gc.CoinLastGame);
         Assert.Equal(1, gc.KilledLastGame);
         Assert.Equal(1, Pref("SaveTime"));
+        Assert.Equal("140", gc.coinText.text);
+        gc.TakeACoin(1);
+        Assert.Equal("141", gc.coinText.text);
 
         Die();
+        Assert.Equal(141, Pref("TotalCoin"));
+        Assert.Equal(1, Pref("TotalKilled"));
         Assert.Equal("1000", gc.saveCostText.text);
         Do("click SaveMe");
         Assert.True(Named("SaveMeNotice").activeSelf);

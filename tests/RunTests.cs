@@ -261,6 +261,12 @@ public class RunTests : GameTest
         var freed = new[] { pools[0], pools[5], pools[10] };
         foreach (var e in freed) e.SetActive(false);
         Assert.Contains(gc.ChooseEnemyKind(), freed);
+
+        foreach (var s in gc.stoneList) s.SetActive(true);
+        gc.genarateAble = true;
+        gc.downCountToCoin = 1;
+        Find<UnderGround>().GenerateStone(3);
+        Assert.Equal(2, gc.downCountToCoin);
     }
 
     [Fact]
@@ -281,6 +287,12 @@ public class RunTests : GameTest
         var ground = Find<UnderGround>();
         ground.GenerateStone(0);
         Assert.Contains(Object.FindObjectsOfType<Monster>(), e => e.transform.position.x == ground.pos1.position.x && e.transform.position.y == -2);
+
+        gc.minEnemies = 2;
+        gc.maxEnemies = 2;
+        gc.enemy2Rate = 100;
+        ground.GenerateStone(0);
+        Assert.All(new[] { ground.pos2, ground.pos3 }, p => Assert.Contains(Object.FindObjectsOfType<Monster>(), e => e.transform.position.x == p.position.x));
     }
 
     [Fact]
