@@ -28,7 +28,7 @@ public class DanBoss2 : MonoBehaviour {
 		if(boomEffect){
 			// One effect instance per projectile, moved and re-enabled on each hit instead of
 			// creating a new one.
-			initedEffect = (GameObject)Instantiate(boomEffect);
+			initedEffect = Instantiate(boomEffect);
 			initedEffect.SetActive(false);
 		}
 	}

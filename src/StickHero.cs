@@ -95,7 +95,6 @@ public class StickHero : MonoBehaviour {
 	[SerializeField]	private Image[] imgSkill; //Kỹ năng Unlock
 	[SerializeField] private Sprite spriteBlock;
 
-    static Dictionary<string, int> ql;
 
 
 
@@ -715,8 +714,8 @@ public class StickHero : MonoBehaviour {
         
         for (int i = 0; i < 4; i++)
 		{
-			GameObject grProperties = (GameObject)Instantiate (hieuUngLaChan);
-			laChanParticleList.Add (grProperties);
+			GameObject particle = Instantiate (hieuUngLaChan);
+			laChanParticleList.Add (particle);
 		}
 		hieuUngLaChan = null;
 	}
@@ -726,8 +725,8 @@ public class StickHero : MonoBehaviour {
 	{
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject grProperties = (GameObject)Instantiate(hieuUngAnTien);
-			coinParticleList.Add(grProperties);
+			GameObject particle = Instantiate(hieuUngAnTien);
+			coinParticleList.Add(particle);
 		}
 		hieuUngAnTien = null;
 	}
