@@ -339,7 +339,7 @@ public class GameController : MonoBehaviour {
 		yield return new WaitForSeconds (1);
 		// After a revive the bar is rebuilt from the saved kill count rather than from accumulated
 		// increments. For example, 20 of 40 kills gives 0.5.
-		reachValue = (float)killsLastScene/(float)killToBoss;
+		reachValue = (float)killsLastScene/killToBoss;
 		StartCoroutine (ModifyBossBar(reachValue));
 
 	}

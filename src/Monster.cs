@@ -82,7 +82,7 @@ public class Monster : MonoBehaviour {
 			// Range 1..100 inclusive, so redChance works as a percentage; e.g. 25 makes a red
 			// monster one time in four.
 			int diceRoll = Random.Range(1, 101);
-			if(diceRoll <= (int)gameController.redChance){
+			if(diceRoll <= gameController.redChance){
 				isRed = true;
 				anim.SetTrigger(hash.monsterRedIdle);
 				// Red monsters pass -100 to ChangeHealthValue; sign use depends on StickHero.

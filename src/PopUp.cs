@@ -317,7 +317,7 @@ public class PopUp : MonoBehaviour {
         // Runs the shop total from the pre-purchase count up to the new count over half a second,
         // e.g. from 1200 with 3000 added it counts 1200 to 4200; ChangeTotalCoinTextInShop
         // receives each step.
-        Hashtable ht = iTween.Hash("from", (int)startValue, "to", (int)(startValue + giaTriCong),  "time", 0.5f, "onupdate", "ChangeTotalCoinTextInShop");
+        Hashtable ht = iTween.Hash("from", startValue, "to", startValue + giaTriCong,  "time", 0.5f, "onupdate", "ChangeTotalCoinTextInShop");
         iTween.ValueTo(gameObject, ht);
 
         // This runs in the same frame the tween starts, so the shop text is set to the final total
@@ -455,9 +455,9 @@ public class PopUp : MonoBehaviour {
 	/// Writes the time as mm:ss with leading zeros, e.g. 75 becomes "01:15" and 9 becomes "00:09";
 	/// from 100 minutes up the minutes take three digits, e.g. 6000 gives "100:00".
 	/// </summary>
-	private void HienThiTheoClock(int Secon){
-		int soPhut = Secon / 60;
-		int soGiay = Secon - soPhut * 60;
+	private void HienThiTheoClock(int seconds){
+		int soPhut = seconds / 60;
+		int soGiay = seconds - soPhut * 60;
 		if (soPhut < 1) {
 			if (soGiay < 10) {
 				runText.text = "00:0" + soGiay.ToString ();
