@@ -260,8 +260,7 @@ public class Boss12 : MonoBehaviour
 
     private void BossDie()
     {
-        // Integer division stores 0, which Start treats as no saved fight.
-        ObscuredPrefs.SetFloat("LastHealthBoss", 0 / 100);
+        ObscuredPrefs.SetFloat("LastHealthBoss", 0);
         GetComponent<BoxCollider2D>().enabled = false;
         anim.SetTrigger(hash.bossDie1);
         SoundManager.soundManger.MakeBossDieSound(bossNumber);

@@ -194,9 +194,9 @@ public class Boss3 : MonoBehaviour {
 		// state still returns to idle.
 		for(int i = 0; i < gameController.danBoss3List.Count; i++){
 			if(!gameController.danBoss3List[i].activeSelf){
-				GameObject temp = gameController.danBoss3List[i];
-				temp.SetActive(true);
-				bomBoss3Script = temp.GetComponent<BomBoss3>();
+				GameObject bomb = gameController.danBoss3List[i];
+				bomb.SetActive(true);
+				bomBoss3Script = bomb.GetComponent<BomBoss3>();
 				bomBoss3Script.boss3Trans = transform;
 				bomBoss3Script.Generating(bomDropPos);
 				break;

@@ -84,19 +84,16 @@ public class UnderGround : MonoBehaviour
             case 0:
                 break;
             case 1:
-                GameObject enemy = null;
-                enemy = gameController.ChooseEnemyKind();
+                GameObject enemy = gameController.ChooseEnemyKind();
                 PlaceEnemyOnGround(enemy, pos1);
                 break;
             default:
-                GameObject enemy11 = null;
-                GameObject enemy12 = null;
-                enemy11 = gameController.ChooseEnemyKind();
+                GameObject enemy1 = gameController.ChooseEnemyKind();
                 // Activated at once, as the stones are, so the second draw skips it.
-                if (enemy11 != null)
-                    enemy11.SetActive(true);
-                enemy12 = gameController.ChooseEnemyKind();
-                PlaceEnemiesOnGround(enemy11, pos2, enemy12, pos3);
+                if (enemy1 != null)
+                    enemy1.SetActive(true);
+                GameObject enemy2 = gameController.ChooseEnemyKind();
+                PlaceEnemiesOnGround(enemy1, pos2, enemy2, pos3);
                 break;
         }
     }
