@@ -302,30 +302,15 @@ public class UnderGround : MonoBehaviour
 
     private void GenerateEnemies(GameObject stone1, int enemiesCount1, GameObject stone2, int enemiesCount2)
     {
-        if (stone1 != null)
-            stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
-        if (stone2 != null)
-            stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
-        if (stone1 != null)
-            stone1.SetActive(true);
-        if (stone2 != null)
-            stone2.SetActive(true);
+        GenerateEnemies(stone1, enemiesCount1);
+        GenerateEnemies(stone2, enemiesCount2);
     }
 
     private void GenerateEnemies(GameObject stone1, int enemiesCount1, GameObject stone2, int enemiesCount2, GameObject stone3, int enemiesCount3)
     {
-        if (stone1 != null)
-            stone1.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount1);
-        if (stone2 != null)
-            stone2.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount2);
-        if (stone3 != null)
-            stone3.GetComponent<FlyingStone>().ActiveEnemiesNew(enemiesCount3);
-        if (stone1 != null)
-            stone1.SetActive(true);
-        if (stone2 != null)
-            stone2.SetActive(true);
-        if (stone3 != null)
-            stone3.SetActive(true);
+        GenerateEnemies(stone1, enemiesCount1);
+        GenerateEnemies(stone2, enemiesCount2);
+        GenerateEnemies(stone3, enemiesCount3);
     }
 
     /// <summary>
